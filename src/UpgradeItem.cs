@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UpgradeItem : MonoBehaviour 
+{
+	public Slider 		slider;
+	public Text 		price_label;
+
+	public GameObject 	button;
+
+	/// <summary>
+	/// The button is hidden only at exactly 1, i.e. level 10 of 10.
+	/// </summary>
+	public void SetValue(float percentage, int price)
+	{
+		if(percentage == 1)
+			button.SetActive(false);
+		else
+			button.SetActive(true);
+
+		slider.value = percentage;
+		price_label.text = price.ToString();
+	}
+}
