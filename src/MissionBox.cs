@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The missions panel.
+/// </summary>
+public class MissionBox : MonoBehaviour
+{
+}
