@@ -480,7 +480,7 @@ public class PlayerController : MonoBehaviour
 				WINWIN();
 			} else if (gm.playerInfo.LevelCurrent == 2 && currentEat >= 3) {
 				WINWIN();
-			} else if (gm.playerInfo.LevelCurrent == 3 && currentEat >= 1) {
+			} else if (gm.playerInfo.LevelCurrent == 3 && currentRabbits >= 1) {
 				WINWIN();
 			} else if (gm.playerInfo.LevelCurrent == 4 && currentEat >= 3) {
 				WINWIN();
@@ -848,13 +848,14 @@ public class PlayerController : MonoBehaviour
     {
         // Integer math, multiplying before dividing: 25/100 gives 25 and turns the warning on,
         // while 26/100 gives 26 and leaves it off.
+        // The warning shows on each fall of health while it is that low.
         if (healthCurrent * 100 / healthMax <= 25)
         {
+            inHp.SetBool("LOW", hpCheck > healthCurrent);
             if (hpCheck > healthCurrent)
             {
                 hpCheck = healthCurrent;
             }
-            inHp.SetBool("LOW", hpCheck > healthCurrent);
         }
         else
         {
