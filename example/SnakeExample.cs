@@ -13,8 +13,8 @@ public class SnakeExample
 	public PlayerController pc;
 	public GameManager gm;
 	GameObject player;
-	/// <summary>The object in front of the player, inside its front trigger.</summary>
-	GameObject front;
+	/// <summary>The collider in front of the player, inside its front trigger.</summary>
+	Collider front;
 	List<GameObject> built = new List<GameObject>();
 
 	/// <summary>survival is the mode that the main menu would choose.</summary>
@@ -247,14 +247,19 @@ public class SnakeExample
 	/// <summary>One frame, with the front trigger's stay callback first, as the physics would send it.</summary>
 	void Frame(Action input = null, bool mouseRelease = false)
 	{
-		if (front != null && front.activeInHierarchy && front.GetComponent<Collider>().enabled)
-			pc.PTC.gameObject.SendMessage("OnTriggerStay", front.GetComponent<Collider>());
+		if (front != null && front.gameObject.activeInHierarchy && front.enabled)
+			pc.PTC.gameObject.SendMessage("OnTriggerStay", front);
 		EngineLoop.Frame(input, mouseRelease);
 	}
 
 	static GameObject Active(string name)
 	{
 		return GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
+	}
+
+	static Collider ColliderOf(string name)
+	{
+		return Active(name).GetComponent<Collider>() ?? throw new ArgumentException(name + " has no collider");
 	}
 
 	static float Number(string text)
@@ -292,22 +297,18 @@ public class SnakeExample
 			Frame(null, true);
 			break;
 		case "touch":
-			if (Active(rest).GetComponent<Collider>() == null)
-				throw new ArgumentException(rest + " has no collider");
-			front = Active(rest);
+			front = ColliderOf(rest);
 			Frame();
 			break;
 		case "untouch":
 			if (front != null)
-				pc.PTC.gameObject.SendMessage("OnTriggerExit", front.GetComponent<Collider>());
+				pc.PTC.gameObject.SendMessage("OnTriggerExit", front);
 			front = null;
 			Frame();
 			break;
 		case "enter":
 		case "exit":
-			Collider zone = Active(rest).GetComponent<Collider>();
-			if (zone == null)
-				throw new ArgumentException(rest + " has no collider");
+			Collider zone = ColliderOf(rest);
 			string callback = words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit";
 			zone.gameObject.SendMessage(callback, player.GetComponent<Collider>());
 			player.SendMessage(callback, zone);
