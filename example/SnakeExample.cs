@@ -291,7 +291,7 @@ public class SnakeExample
 			Button button = Active(rest).GetComponent<Button>();
 			if (button == null || !button.enabled)
 				throw new ArgumentException(rest + " is no button that can be clicked");
-			Frame(button.onClick.Invoke);
+			Frame(button.onClick.Invoke, true);
 			break;
 		case "click":
 			Frame(null, true);

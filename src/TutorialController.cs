@@ -22,6 +22,7 @@ public class TutorialController : MonoBehaviour
 	public GameObject[] icons;
 
 	int step = 0;
+	int click_frame = -1;
 
 
 
@@ -207,6 +208,7 @@ public class TutorialController : MonoBehaviour
 	/// </summary>
 	public void OnClick()
 	{
+		click_frame = Time.frameCount;
 		ClosePreviousStep();
 
 		step++;
@@ -229,10 +231,10 @@ public class TutorialController : MonoBehaviour
 	void Update()
 	{
 		// Any mouse release advances the step unless a step has disabled clicker to force a click
-		// on a specific button.
+		// on a specific button, or that button's click already advanced it in this frame.
 		if (Input.GetMouseButtonUp (0)) 
 		{
-			if(clicker.enabled)
+			if(clicker.enabled && click_frame != Time.frameCount)
 				OnClick();
 		}
 	}

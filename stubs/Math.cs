@@ -107,6 +107,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return 0.02f; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
+		public static int frameCount { get { return EngineLoop.frames; } }
 	}
 
 	public static class Random

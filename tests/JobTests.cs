@@ -232,7 +232,9 @@ public class JobTests : SceneTest
 		for (int i = 0; i < 12; i++)
 			Do("click");
 		Assert.Equal("点击蟒蛇图标可进入主菜单。", Get<Text>("message").text);
-		Do("press btnMenu", "click", "click", "click", "click", "click");
+		Do("press btnMenu");
+		Assert.Equal("在这里你可以检查你的所有参数和你当前的任务。", Get<Text>("message").text);
+		Do("click", "click", "click", "click", "click");
 		Assert.Equal("在这里你也可以升级你的蟒蛇，努力赚取黄金并将其用于升级吧！", Get<Text>("message").text);
 		Do("press btnUpgrade", "click");
 		Assert.Equal(GameManager.GameState.Gameplay, state);
