@@ -37,5 +37,6 @@ public class water_barrel : MonoBehaviour
 		col.enabled = true;
 
 		tag = "water";
+		enable = true;
 	}
 }

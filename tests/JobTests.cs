@@ -100,6 +100,7 @@ public class JobTests : SceneTest
 		Do("wait 1");
 		Assert.True(barrel.enabled);
 		Assert.Equal("water", barrel.tag);
+		Assert.True(Get<water_barrel>("water_barrel FOOD").enable);
 	}
 
 	[Fact]
