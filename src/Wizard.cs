@@ -65,10 +65,10 @@ public class Wizard : Bot
 		get { return hp; }
 		set 
 		{ 
-			// Every set at or below zero calls Die again, including one on an already dead wizard.
+			// The first set at or below zero calls Die; a dead wizard stays dead until Init.
 			hp = value; 
 
-			if(hp <= 0)
+			if(hp <= 0 && !Dead)
 			{
 				Die();
 			}

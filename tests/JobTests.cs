@@ -281,6 +281,8 @@ public class JobTests : SceneTest
 		Assert.True(wizard.Dead);
 		Assert.Equal((1, "Death"), (pc.currentHunter, wizard.anim.trigger));
 		Assert.True(Sounder.Instance.IsPlaying("wizard_death") && Sounder.Instance.IsPlaying("get_goins"));
+		Do("wait 0.7", "press btnAttack");
+		Assert.Equal(1, pc.currentHunter);
 		Do("wait 5");
 		Assert.False(wizard.gameObject.activeSelf);
 	}
