@@ -34,12 +34,12 @@ public abstract class SceneTest
 	protected static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 }
 
-/// <summary>One test a job of shared/JOBS.md.</summary>
+/// <summary>One test for each thing the game does, played as a player would.</summary>
 public class JobTests : SceneTest
 {
 
 	[Fact]
-	public void Job01_JoystickMovesTurnsAndSpendsEnergy()
+	public void JoystickMovesTurnsAndSpendsEnergy()
 	{
 		Start();
 		Do("joy 0 1", "wait 2");
@@ -53,7 +53,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job02_SprintDoublesSpeedForFiveSeconds()
+	public void SprintDoublesSpeedForFiveSeconds()
 	{
 		Start();
 		Do("press btnRun");
@@ -63,7 +63,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job03_AttackHurtsTheAnimalInFront()
+	public void AttackHurtsTheAnimalInFront()
 	{
 		Start();
 		Do("touch FOOD Rabbit", "press btnAttack");
@@ -72,7 +72,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job04_EatingFoodGivesXpAndRemovesIt_WheatStays()
+	public void EatingFoodGivesXpAndRemovesIt_WheatStays()
 	{
 		Start();
 		pc.foodCurrent = 50;
@@ -85,7 +85,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job05_DrinkFromRiverAndBarrel_BarrelComesBack()
+	public void DrinkFromRiverAndBarrel_BarrelComesBack()
 	{
 		Start();
 		pc.waterCurrent = 50;
@@ -104,7 +104,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job06_FoodButtonShowsForFoodInFront()
+	public void FoodButtonShowsForFoodInFront()
 	{
 		Start();
 		Do("touch FOOD Egg");
@@ -116,7 +116,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job07_OneJumpAtATime()
+	public void OneJumpAtATime()
 	{
 		Start();
 		Rigidbody body = pc.player.GetComponent<Rigidbody>();
@@ -130,7 +130,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job08_HungerAndThirstWearTheSnakeDown()
+	public void HungerAndThirstWearTheSnakeDown()
 	{
 		Start();
 		Do("wait 4.1");
@@ -145,7 +145,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job09_DeathInTheStoryLosesTheRunAndRespawns()
+	public void DeathInTheStoryLosesTheRunAndRespawns()
 	{
 		Start();
 		Do("joy 0 1", "wait 0.5", "joy 0 0");
@@ -160,7 +160,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job10_XpRaisesTheLevelAndGivesAllies()
+	public void XpRaisesTheLevelAndGivesAllies()
 	{
 		Start();
 		info.XP = 400;
@@ -180,7 +180,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job11_MetMissionPaysGoldAndSavesTheNext()
+	public void MetMissionPaysGoldAndSavesTheNext()
 	{
 		Start(mission: 2);
 		Assert.Equal("进食3个鸡蛋", pc.TEXTMISS.text);
@@ -194,7 +194,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job12_AnimationFollowsWhatTheSnakeDoes()
+	public void AnimationFollowsWhatTheSnakeDoes()
 	{
 		Start();
 		Do("wait 0.1");
@@ -213,7 +213,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job13_PauseButtonPausesThroughThePlatform()
+	public void PauseButtonPausesThroughThePlatform()
 	{
 		Start();
 		Do("press btnPause", "joy 0 1", "wait 1");
@@ -226,7 +226,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job14_TutorialStepsWaitForClicksAndTheirButtons()
+	public void TutorialStepsWaitForClicksAndTheirButtons()
 	{
 		Start(tutorialDone: false);
 		Assert.Equal(GameManager.GameState.Pause, state);
@@ -246,7 +246,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job15_UpgradesAreBoughtWithGold()
+	public void UpgradesAreBoughtWithGold()
 	{
 		Start();
 		info.xpCurrency = 250;
@@ -262,7 +262,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job16_GoldViewShowsTheGold()
+	public void GoldViewShowsTheGold()
 	{
 		Start();
 		info.xpCurrency = 350;
@@ -271,7 +271,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job17_WizardsCastAndDie()
+	public void WizardsCastAndDie()
 	{
 		Start();
 		Do("enter WizardsSpawn", "wait 5");
@@ -288,7 +288,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job18_WizardsShowInTheirZoneAndComeBack()
+	public void WizardsShowInTheirZoneAndComeBack()
 	{
 		Start();
 		Do("enter WizardsSpawn", "wait 2");
@@ -304,7 +304,7 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void Job19_TestBreedGoesToTheAlly()
+	public void TestBreedGoesToTheAlly()
 	{
 		Start();
 		Do("breed");
