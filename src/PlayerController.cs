@@ -781,7 +781,7 @@ public class PlayerController : MonoBehaviour
     {
         // Speed scales with the energy fraction and is clamped to 2–20. With maxspeed 6, energy
         // 50/100 gives 3, and 20/100 gives 1.2, which becomes 2.
-        runSpeed = Mathf.Clamp(maxspeed * ((float)energyCurrent / (float)energyMax), 2, 20);
+        runSpeed = Mathf.Clamp(maxspeed * ((float)energyCurrent / energyMax), 2, 20);
         if (gm.JoyPos.x < 0.0f)
         {
             RotatePlayer();
@@ -884,10 +884,10 @@ public class PlayerController : MonoBehaviour
 
         // Bars are filled before the caps below. Eating and drinking rely on these caps to remove
         // any overflow.
-        barHealth.fillAmount = (float)healthCurrent / (float)healthMax;
-        barEnergy.fillAmount = (float)energyCurrent / (float)energyMax;
-        barFood.fillAmount = (float)foodCurrent / (float)foodMax;
-        barWater.fillAmount = (float)waterCurrent / (float)waterMax;
+        barHealth.fillAmount = (float)healthCurrent / healthMax;
+        barEnergy.fillAmount = (float)energyCurrent / energyMax;
+        barFood.fillAmount = (float)foodCurrent / foodMax;
+        barWater.fillAmount = (float)waterCurrent / waterMax;
 
         if (healthCurrent > healthMax)
         {
