@@ -123,8 +123,8 @@ public class PlayerController : MonoBehaviour
 	float attackfBack;
 	float tenergy;
 	bool swimbool;
-	float t;
-	float trft;
+	float statsTimer;
+	float trForwardTimer;
 	float oot;
 
     void Awake()
@@ -182,8 +182,8 @@ public class PlayerController : MonoBehaviour
 		// SetMissions must run after the load, because it depends on LevelCurrent and GameMode.
 		SetMissions ();
 
-        GameObject PArM = gm.screenPause.transform.parent.gameObject;
-        FindObjects (PArM);
+        GameObject pauseParent = gm.screenPause.transform.parent.gameObject;
+        FindObjects (pauseParent);
     }
 
     public void SoundPlay(string s)
@@ -700,10 +700,10 @@ public class PlayerController : MonoBehaviour
         // Every frame restores trForward's scale. Roughly once a second its Z is flattened to 0.01
         // for that one frame.
         trForward.localScale = trforlocalscale;
-        trft += Time.deltaTime;
-        if (trft > 1f)
+        trForwardTimer += Time.deltaTime;
+        if (trForwardTimer > 1f)
         {
-            trft = 0f;
+            trForwardTimer = 0f;
             trForward.localScale = new Vector3(trforlocalscale.x, trforlocalscale.y, 0.01f);
         }
         // Leveling up needs more than 200 + PLEVEL * 200 XP. At level 1, 401 XP reaches level 2.
@@ -753,10 +753,10 @@ public class PlayerController : MonoBehaviour
 
 		// Every 4 s, food drops by 2 and water by 1. Each stat at zero costs 1 health and flashes
 		// red. With a max of 100, food empties in 200 s and water in 400 s.
-		t += Time.deltaTime;
-		if(t > 4f)
+		statsTimer += Time.deltaTime;
+		if(statsTimer > 4f)
 		{
-			t = 0;
+			statsTimer = 0;
 			foodCurrent -= 2;
 			if (foodCurrent <= 0) {
 				healthCurrent -= 1;
