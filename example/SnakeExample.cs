@@ -284,7 +284,7 @@ public class SnakeExample
 			Frame();
 			break;
 		case "wait":
-			for (int i = (int)Math.Round(Number(rest) * 50); i > 0; i--)
+			for (int i = (int)Math.Round(Number(rest) / Time.deltaTime); i > 0; i--)
 				Frame();
 			break;
 		case "press":
